@@ -23,7 +23,7 @@ public class AudioManager : MonoBehaviour {
 
     //This will be the universal sound functioning method. Initialize it with a clipnumber, a number of seconds (however long you NEED it to be),
     //and whether or not the sound should loop
-    public void playSound(int clipNum, float secs, bool looping)
+    public void playSound(int clipNum, float secs, bool looping = false)
     {
         // Spawned at the camera position so every sound plays at the listener regardless of where
         // it was triggered.

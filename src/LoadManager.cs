@@ -124,13 +124,13 @@ public class LoadManager : MonoBehaviour
         // With saved objects, the scene's own copies are replaced by prefabs placed from the save.
         // With an empty save, the current state is saved instead.
         if (objects) {
-            if (SaveManager.save.objects.Count > 0) {
+            if (((SaveState)SaveManager.save).objects.Count > 0) {
                 SaveManager.DestroyObjects();
                 GameObject cam = GameObject.Find("Main Camera");
                 // The camera is flagged abrupt because the player object is replaced.
                 cam.GetComponent<CameraController>().abrupt = true;
 
-                foreach (SaveableObject obj in SaveManager.save.objects) {
+                foreach (SaveableObject obj in ((SaveState)SaveManager.save).objects) {
                     switch(obj.type) {
                         case "Player":
                             GameObject p = Instantiate(player, new Vector3(obj.x, obj.y, obj.z), new Quaternion(obj.rotx, obj.roty, obj.rotz, obj.rotw));
