@@ -38,4 +38,56 @@ public class StartTests
         }
         Assert.Equal(new[] { "Loading", "Loading.", "Loading..", "Loading...", "Loading" }, seen);
     }
+
+    [Fact]
+    public void PlaySoundPlaysItsClipAtTheCameraUntilItsSecondsAreUp()
+    {
+        Play.Boot("Hub");
+        AudioManager.instance.playSound(2, 1f, false);
+        Engine.Step();
+        AudioSource sound = Object.FindObjectsOfType<SFX>().Single().GetComponent<AudioSource>();
+        Assert.True(sound.isPlaying);
+        Assert.Equal("clip2", sound.clip.name);
+        Assert.False(sound.loop);
+        Assert.Equal(Camera.main.transform.position, sound.transform.position);
+        Play.Frames(48);
+        Assert.True(sound != null);
+        Play.Frames(2);
+        Assert.True(sound == null);
+    }
+
+    [Fact]
+    public void ALoopingSoundReplacesTheLoopBeforeIt()
+    {
+        Play.Boot("Hub");
+        AudioManager.instance.playSound(5, 1f, true);
+        GameObject first = AudioManager.instance.loopingSound;
+        AudioManager.instance.playSound(6, 1f, true);
+        Play.Frames(100);
+        Assert.True(first == null);
+        SFX loop = Object.FindObjectsOfType<SFX>().Single();
+        Assert.True(loop.GetComponent<AudioSource>().loop);
+        Assert.Equal("clip6", loop.GetComponent<AudioSource>().clip.name);
+    }
+
+    [Fact]
+    public void ManagersLiveOnAndTheCopiesThatAScreenBringsRemoveThemselves()
+    {
+        Play.Boot("Menu");
+        LoadManager load = LoadManager.instance;
+        OverlayManager overlay = OverlayManager.instance;
+        SaveManager save = SaveManager.instance;
+        PrefManager prefs = PrefManager.instance;
+        SceneManager.LoadScene("LoadingScreen");
+        Play.Frames(2);
+        Assert.Single(Object.FindObjectsOfType<LoadManager>());
+        Assert.Single(Object.FindObjectsOfType<OverlayManager>());
+        Assert.Single(Object.FindObjectsOfType<SaveManager>());
+        Assert.Single(Object.FindObjectsOfType<PrefManager>());
+        Assert.Same(load, LoadManager.instance);
+        Assert.Same(overlay, OverlayManager.instance);
+        Assert.Same(save, SaveManager.instance);
+        Assert.Same(prefs, PrefManager.instance);
+        Assert.True(load != null && overlay != null && save != null && prefs != null);
+    }
 }
