@@ -125,6 +125,7 @@ public class ModalWindow : MonoBehaviour
     }
 
     private void updatePPrefs() {
+        PrefManager.SavePrefs();
     }
 
     // setter method that can be accessed by other scripts when this gameobject is instantiated

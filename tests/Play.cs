@@ -9,14 +9,21 @@ using Xunit;
 // Starts the game as the example does, in a fresh data folder, and drives its frames.
 public static class Play
 {
-    public static void Boot(string scene = null)
+    public static string NewDataFolder()
+    {
+        string path = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(path);
+        return path;
+    }
+
+    // A start of the game; with a data folder, a later start that finds the files there.
+    public static void Boot(string scene = null, string dataPath = null)
     {
         Engine.Reset();
         SaveManager.save = null;
         PrefManager.pref = null;
         CameraController.curLevel = 0;
-        Application.dataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(Application.dataPath);
+        Application.dataPath = dataPath ?? NewDataFolder();
         Scenes.Register();
         Engine.LoadScene("LoadingScreen");
         if (scene != null) Go(scene);
