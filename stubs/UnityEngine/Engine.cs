@@ -115,6 +115,7 @@ namespace UnityEngine
                 op.progress = 1f;
                 op.isDone = true;
             }
+            Screen.EndFrame();
             Input.EndFrame();
         }
 

@@ -69,9 +69,17 @@ namespace UnityEngine
             }
         }
 
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+        // Takes effect at the end of the frame: until then width and height stay.
+        public static void SetResolution(int w, int h, bool full) { pending = (w, h, full); }
 
-        internal static void Reset() { width = 1920; height = 1080; fullScreen = false; }
+        static (int w, int h, bool full)? pending;
+        internal static void EndFrame()
+        {
+            if (pending.HasValue) (width, height, fullScreen) = pending.Value;
+            pending = null;
+        }
+
+        internal static void Reset() { width = 1920; height = 1080; fullScreen = false; pending = null; }
     }
 
     public class Camera : Behaviour

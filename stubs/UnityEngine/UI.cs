@@ -29,9 +29,33 @@ namespace UnityEngine.UI
     public class Selectable : Behaviour
     {
         public bool interactable = true;
+
+        // The scene's event wiring, set by the host: a public method of a script, with the
+        // arguments set in the scene. A target inside a prefab points to the clone's part.
+        public Object target;
+        public string method;
+        public object[] args;
+
+        public void Wire(Object target, string method, params object[] args)
+        {
+            this.target = target; this.method = method; this.args = args;
+        }
+
+        // Calls the wired handler; an exception is logged.
+        public void Fire()
+        {
+            if (!target) return;
+            try { target.GetType().GetMethod(method).Invoke(target, args); }
+            catch (System.Reflection.TargetInvocationException e) { Debug.LogError(e.InnerException); }
+        }
     }
 
-    public class Button : Selectable { }
+    // A click or submit calls the wired handler, unless it is not interactable.
+    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    {
+        public void OnPointerClick(PointerEventData eventData) { if (interactable) Fire(); }
+        public void OnSubmit(BaseEventData eventData) { if (interactable) Fire(); }
+    }
 
     public class Toggle : Selectable
     {
@@ -101,10 +125,15 @@ namespace UnityEngine.EventSystems
             if (go != null) foreach (ISelectHandler h in Handlers<ISelectHandler>(go)) h.OnSelect(data);
         }
 
+        // The handlers on an active object that are enabled and awake.
         public static List<T> Handlers<T>(GameObject go)
         {
             var found = new List<T>();
-            foreach (T h in go.GetComponents<T>()) found.Add(h);
+            foreach (T h in go.GetComponents<T>())
+            {
+                var b = (Behaviour)(object)h;
+                if (go.activeInHierarchy && b.enabled && !(b is MonoBehaviour mb && !mb.awoken)) found.Add(h);
+            }
             return found;
         }
     }
