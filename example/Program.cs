@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -29,7 +30,7 @@ public static class Program
 
     static string Here([CallerFilePath] string path = "") { return Path.GetDirectoryName(path); }
 
-    static void Command(string[] w)
+    public static void Command(params string[] w)
     {
         switch (w[0])
         {
@@ -41,8 +42,35 @@ public static class Program
             case "click": Input.PressMouse(); Engine.Step(); Input.ReleaseMouse(); break;
             case "wait": Engine.Run(w.Length > 1 ? int.Parse(w[1]) : 1); break;
             case "show": Console.WriteLine(Show()); break;
+            case "point": Send<IPointerEnterHandler>(Find(w[1]), h => h.OnPointerEnter(new PointerEventData(EventSystem.current))); break;
+            case "leave": Send<IPointerExitHandler>(Find(w[1]), h => h.OnPointerExit(new PointerEventData(EventSystem.current))); break;
+            case "press": Send<IPointerClickHandler>(Find(w[1]), h => h.OnPointerClick(new PointerEventData(EventSystem.current))); break;
+            case "select": EventSystem.current.SetSelectedGameObject(w.Length > 1 ? Find(w[1]) : null); break;
+            case "submit":
+                Send<ISubmitHandler>(EventSystem.current.currentSelectedGameObject, h => h.OnSubmit(new BaseEventData(EventSystem.current)));
+                break;
+            case "go": LoadManager.instance.changeScene(w[1]); break;
+            case "set": Set(Find(w[1]).GetComponent<Selectable>(), float.Parse(w[2])); break;
             default: Console.WriteLine("? " + string.Join(" ", w)); break;
         }
+    }
+
+    static GameObject Find(string name) { return GameObject.Find(name) ?? throw new FormatException(); }
+
+    // The event reaches the object's handlers.
+    static void Send<T>(GameObject go, Action<T> call)
+    {
+        if (go != null) foreach (T h in EventSystem.Handlers<T>(go)) call(h);
+    }
+
+    // A control's value changes, then its wired handler runs.
+    static void Set(Selectable s, float value)
+    {
+        if (s is Slider slider) slider.value = value;
+        else if (s is Toggle toggle) toggle.isOn = value != 0;
+        else if (s is Dropdown dropdown) dropdown.value = (int)value;
+        else throw new FormatException();
+        s.Fire();
     }
 
     static KeyCode Key(string name)
@@ -59,7 +87,7 @@ public static class Program
     public static string Show()
     {
         var sb = new System.Text.StringBuilder();
-        sb.AppendLine($"scene {SceneManager.GetActiveScene().name}, time {Time.time:0.00}");
+        sb.AppendLine($"scene {SceneManager.GetActiveScene().name}, time {Time.time:0.00}, screen {Screen.width}x{Screen.height}{(Screen.fullScreen ? " full" : "")}");
         foreach (GameObject go in Engine.SceneObjects().Where(g => g.activeInHierarchy))
         {
             string what = "";
@@ -71,7 +99,17 @@ public static class Program
                 what += $" color={g.color} alpha={g.canvasRenderer.GetAlpha():0.##}";
                 if (g is Image img && img.sprite != null) what += $" sprite={img.sprite.name}";
                 if (g is Text t) what += $" text=\"{t.text}\" size={t.fontSize}";
+                if (g.canvasRenderer.GetColor() != Color.white) what += $" tint={g.canvasRenderer.GetColor()}";
             }
+            Selectable s = go.GetComponent<Selectable>();
+            if (s is Slider slider) what += $" value={slider.value}";
+            if (s is Toggle toggle) what += $" on={toggle.isOn}";
+            if (s is Dropdown dropdown) what += $" value={dropdown.options.ElementAtOrDefault(dropdown.value)}";
+            if (s != null && !s.interactable) what += " disabled";
+            Camera cam = go.GetComponent<Camera>();
+            if (cam != null) what += $" view=({cam.rect.x:0.###}, {cam.rect.y:0.###}, {cam.rect.width:0.###}, {cam.rect.height:0.###})";
+            AudioSource audio = go.GetComponent<AudioSource>();
+            if (audio != null) what += $" volume={audio.volume}";
             LineRenderer lr = go.GetComponent<LineRenderer>();
             if (lr != null && lr.numPositions > 0)
             {

@@ -69,14 +69,5 @@ public static partial class Scenes
         return go;
     }
 
-    static void Menu() { }
     static void BossLevel() { }
-    static void Victory() { }
-
-    static GameObject Pause(GameObject overlay)
-    {
-        GameObject pause = Make("PauseScreen", overlay);
-        pause.SetActive(false);
-        return pause;
-    }
 }
