@@ -76,8 +76,9 @@ public class BossLaser : MonoBehaviour
         transform.rotation = Quaternion.AngleAxis(angle + 90.0f, Vector3.forward);
         Vector3 old = transform.position;
 
-        // Twenty steps of 0.05 s move the emitter to location in about 0.4 s.
-        for (float i = 0.05f; i <= 1.0f; i += 0.05f)
+        // Twenty steps of 0.05 move the emitter to location in about 0.4 s; the float sum ends a
+        // hair over 1.0, so the bound sits above it.
+        for (float i = 0.05f; i <= 1.01f; i += 0.05f)
         {
             transform.position = Vector3.Lerp(old, location, i);
 

@@ -64,7 +64,7 @@ public class BossProjectile : MonoBehaviour
         yield return new WaitForSeconds(aimDelay);
         while (Time.time < death)
         {
-            if (stopAttack)
+            if (stopAttack || reflected)
                 yield break;
             // Moves speed/10 per 0.01 s tick along a fixed direction until lifetime ends.
             transform.position = transform.position + direction.normalized * speed/10;
@@ -103,8 +103,8 @@ public class BossProjectile : MonoBehaviour
 
         if (reflectable && collision.gameObject.name == "Player Mirror")
         {
-            // stopAttack ends the running Attack loop on its next tick. It is cleared again before
-            // NewAttack starts, so the reflected flight isn't stopped.
+            // reflected ends the running Attack loop on its next tick; stopAttack is cleared again
+            // before NewAttack starts, so the reflected flight isn't stopped.
             stopAttack = true;
             reflected = true;
 
