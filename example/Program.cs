@@ -40,6 +40,7 @@ public static class Program
                 Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(float.Parse(w[1]), float.Parse(w[2])));
                 break;
             case "click": Input.PressMouse(); Engine.Step(); Input.ReleaseMouse(); break;
+            case "seed": UnityEngine.Random.InitState(int.Parse(w[1])); break;
             case "wait": Engine.Run(w.Length > 1 ? int.Parse(w[1]) : 1); break;
             case "show": Console.WriteLine(Show()); break;
             case "point": Send<IPointerEnterHandler>(Find(w[1]), h => h.OnPointerEnter(new PointerEventData(EventSystem.current))); break;
@@ -93,6 +94,7 @@ public static class Program
             string what = "";
             SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
             if (sr != null && sr.enabled) what += $" sprite={sr.sprite?.name ?? "-"} color={sr.color}{(sr.flipX ? " flipped" : "")}";
+            if (sr != null && sr.enabled && go.transform.localScale != Vector3.one) what += $" scale={(Vector2)go.transform.localScale}";
             Graphic g = go.GetComponent<Graphic>();
             if (g != null)
             {

@@ -68,6 +68,4 @@ public static partial class Scenes
         go.AddComponent<PlayerMirror>().dist = 1.5f;
         return go;
     }
-
-    static void BossLevel() { }
 }
