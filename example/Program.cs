@@ -77,6 +77,10 @@ public static class Program
             {
                 what += " line=" + string.Join(" ", Enumerable.Range(0, lr.numPositions).Select(i => (Vector2)lr.GetPosition(i)));
             }
+            AudioSource sound = go.GetComponent<AudioSource>();
+            if (sound != null && sound.isPlaying) what += $" playing={sound.clip?.name}";
+            float turn = go.transform.rotation.eulerAngles.z;
+            if (what != "" && turn > 0.5f && turn < 359.5f) what += $" turned={turn:0}";
             if (what != "") sb.AppendLine($"  {go.name} at {(Vector2)go.transform.position}:{what}");
         }
         return sb.ToString().TrimEnd();

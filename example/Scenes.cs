@@ -57,7 +57,11 @@ public static partial class Scenes
         om.fade = Add<Image>("Fade", overlay);
         om.fade.color = new Color(0f, 0f, 0f, 0.01f);
         om.life = Add<Image>("Life", overlay);
+        om.life.gameObject.AddComponent<LifeCryal>().levels = new[] { Art("life0"), Art("life1"), Art("life2"), Art("life3") };
         om.stam = Add<Image>("Stam", overlay);
+        StaminaCrystal stam = om.stam.gameObject.AddComponent<StaminaCrystal>();
+        stam.canPulse = Art("canPulse");
+        stam.cantPulse = Art("cantPulse");
         om.pause = Pause(overlay);
         Add<EventSystem>("EventSystem", overlay);
 
