@@ -120,7 +120,7 @@ public class PlayerTests
         Play.Frames(55);
         Near(new Vector3(-3f, 2.6f), slide.position);
 
-        Put("Player", 1.5f, -2f);
+        Put("Player", 2.2f, -2f);
         Play.MouseAt(3f, -2f);
         Play.Until(() => Pc.canPulse == 0);
         Play.Click();
