@@ -6,11 +6,8 @@ public static partial class Scenes
     // shot, laser and afterimage prefabs.
     static void BossLevel()
     {
-        Physics2D.IgnoreLayerCollision(12, 13);
         MainCamera().gameObject.AddComponent<CameraController>();
-        GameObject player = Player(Make("Player", null, 0f, -2f));
-        GameObject mirror = PlayerMirror(Make("Player Mirror", null, 1.5f, -2f));
-        player.GetComponentInChildren<Arm>().mirror = mirror;
+        Player(Make("Player", null, 0f, -2f));
         Block("Ground", 0f, -3f, 40f, 1f);
 
         GameObject go = Make("Boss", null, 6f, 2f);

@@ -4,15 +4,12 @@ public static partial class Scenes
 {
     static Sprite Art(string name) { return new Sprite(name); }
 
-    // The level scene, registered for every level name: the camera, the player and its mirror, and
+    // The level scene, registered for every level name: the camera, the player with its mirror, and
     // the room's ground and wall.
     static void Level()
     {
-        Physics2D.IgnoreLayerCollision(12, 13);
         MainCamera().gameObject.AddComponent<CameraController>();
-        GameObject player = Player(Make("Player", null, 0f, -2f));
-        GameObject mirror = PlayerMirror(Make("Player Mirror", null, 1.5f, -2f));
-        player.GetComponentInChildren<Arm>().mirror = mirror;
+        Player(Make("Player", null, 0f, -2f));
         Block("Ground", 0f, -3f, 40f, 1f);
         Block("Wall", -8f, 0f, 1f, 10f);
         Puzzles();
@@ -26,7 +23,8 @@ public static partial class Scenes
         return go;
     }
 
-    // The player, on a scene object or a prefab.
+    // The player with its mirror, on a scene object or a prefab (whose arm can only point at a
+    // mirror inside it).
     public static GameObject Player(GameObject go)
     {
         go.layer = 13;
@@ -50,7 +48,7 @@ public static partial class Scenes
         pc.cape.AddComponent<SpriteRenderer>();
         pc.arm = Make("Arm", go, go.transform.position.x, go.transform.position.y);
         pc.arm.AddComponent<SpriteRenderer>().sprite = Art("arm");
-        pc.arm.AddComponent<Arm>();
+        pc.arm.AddComponent<Arm>().mirror = PlayerMirror(Make("Player Mirror", go, go.transform.position.x + 1.5f, go.transform.position.y));
         GameObject pulse = Engine.Prefab("Pulse");
         pulse.AddComponent<SpriteRenderer>();
         Pulse p = pulse.AddComponent<Pulse>();
@@ -64,6 +62,7 @@ public static partial class Scenes
     public static GameObject PlayerMirror(GameObject go)
     {
         go.layer = 12;
+        go.AddComponent<Rigidbody2D>().gravityScale = 0f;
         go.AddComponent<BoxCollider2D>().size = new Vector2(1f, 0.2f);
         go.AddComponent<SpriteRenderer>().sprite = Art("mirror");
         go.AddComponent<PlayerMirror>().dist = 1.5f;

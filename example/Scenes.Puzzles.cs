@@ -52,8 +52,6 @@ public static partial class Scenes
         end.newLevel = 1;
         end.illuminationColor = Color.red;
 
-        // The player's mirror, aimed at the crate, lets it through rather than holding it back.
-        Physics2D.IgnoreLayerCollision(0, 12);
         GameObject crate = Block("Crate", 3f, -2f, 1f, 1f);
         crate.AddComponent<Rigidbody2D>();
         crate.AddComponent<BlockPush>().amount = 6f;

@@ -8,6 +8,10 @@ public static partial class Scenes
     // The build list, in LoadManager.getSceneNameFromIndex's order.
     public static void Register()
     {
+        // The layer collision matrix: the player's mirror passes through the player and through the
+        // ground, walls and blocks (aimed at the crate, it lets it through rather than holding it back).
+        Physics2D.IgnoreLayerCollision(12, 13);
+        Physics2D.IgnoreLayerCollision(0, 12);
         for (int i = 0; i <= 10; i++)
         {
             string name = LoadManager.getSceneNameFromIndex(i);
