@@ -17,9 +17,13 @@ public static partial class Scenes
 
     public static GameObject Block(string name, float x, float y, float w, float h)
     {
-        GameObject go = Make(name, null, x, y);
+        return Shape(Make(name, null, x, y), w, h);
+    }
+
+    static GameObject Shape(GameObject go, float w, float h)
+    {
         go.AddComponent<BoxCollider2D>().size = new Vector2(w, h);
-        go.AddComponent<SpriteRenderer>().sprite = Art(name);
+        go.AddComponent<SpriteRenderer>().sprite = Art(go.name);
         return go;
     }
 

@@ -16,15 +16,10 @@ public static partial class Scenes
         laser.maxDist = 30;
         laser.startWidth = 0.1f;
 
-        GameObject slide = Mirror("Slide Mirror", -3f, 1f, -45f);
-        slide.AddComponent<LineRenderer>();
-        MirrorSlide ms = slide.AddComponent<MirrorSlide>();
+        MirrorSlide ms = SlideMirror(Make("SlideMirror", null, -3f, 1f));
         ms.position0 = new Vector3(-3f, 1f);
         ms.position1 = new Vector3(-3f, 2.6f);
-        ms.transitionSpeed = 1f;
-        MirrorSpin spin = Mirror("Spin Mirror", 1f, 1f, 45f).AddComponent<MirrorSpin>();
-        spin.spinSpeed = 1000f;
-        spin.deccel = 10f;
+        SpinMirror(Make("Mirror", null, 1f, 1f));
 
         CrystalBlock cb = Tagged(Block("Crystal Block", 1f, 2.8f, 0.8f, 0.4f), "Crystal").AddComponent<CrystalBlock>();
         cb.on = true;
@@ -110,10 +105,27 @@ public static partial class Scenes
         return go;
     }
 
-    static GameObject Mirror(string name, float x, float y, float angle)
+    // A mirror, on a scene object or a prefab.
+    static GameObject Mirror(GameObject go, float angle)
     {
-        GameObject go = Tagged(Block(name, x, y, 1f, 0.2f), "Reflect");
-        go.transform.rotation = Quaternion.Euler(0f, 0f, angle);
+        Tagged(Shape(go, 1f, 0.2f), "Reflect").transform.rotation = Quaternion.Euler(0f, 0f, angle);
+        go.AddComponent<Saveable>();
         return go;
+    }
+
+    static MirrorSlide SlideMirror(GameObject go)
+    {
+        Mirror(go, -45f).AddComponent<LineRenderer>();
+        MirrorSlide ms = go.AddComponent<MirrorSlide>();
+        ms.transitionSpeed = 1f;
+        return ms;
+    }
+
+    static MirrorSpin SpinMirror(GameObject go)
+    {
+        MirrorSpin spin = Mirror(go, 45f).AddComponent<MirrorSpin>();
+        spin.spinSpeed = 1000f;
+        spin.deccel = 10f;
+        return spin;
     }
 }

@@ -70,7 +70,7 @@ public static partial class Scenes
         Add<EventSystem>("EventSystem", overlay);
 
         GameObject managers = Make("Managers");
-        managers.AddComponent<LoadManager>();
+        SavePrefabs(managers.AddComponent<LoadManager>());
         managers.AddComponent<SaveManager>();
         managers.AddComponent<PrefManager>();
         AudioManager am = managers.AddComponent<AudioManager>();

@@ -16,7 +16,7 @@ public class LaserTests
 
     static void SlideMirrorUp()
     {
-        Play.Find<MirrorSlide>("Slide Mirror").doSomething(Vector3.up);
+        Play.Find<MirrorSlide>("SlideMirror").doSomething(Vector3.up);
         Play.Frames(55);
     }
 
@@ -52,8 +52,8 @@ public class LaserTests
     {
         Play.Boot("Blueland");
         SlideMirrorUp();
-        Play.Find<MirrorSpin>("Spin Mirror").doSomething(Vector3.up);
-        Play.Until(() => GameObject.Find("Spin Mirror").tag == "Reflect");
+        Play.Find<MirrorSpin>("Mirror").doSomething(Vector3.up);
+        Play.Until(() => GameObject.Find("Mirror").tag == "Reflect");
         Play.Frames(1);
         BeamIs(-7f, 1f, 0.86f, 1f, 0.86f, -0.3f);
         Assert.Equal(Color.red, Play.Find<SpriteRenderer>("End Crystal").color);

@@ -81,7 +81,7 @@ public class PlayerTests
     public void APulseFliesFadesRecoilsSoundsSpinsAndIsReadyAfterLanding()
     {
         Play.Boot("Blueland");
-        GameObject spin = GameObject.Find("Spin Mirror");
+        GameObject spin = GameObject.Find("Mirror");
         Image stam = Play.Find<Image>("Stam");
         Play.MouseAt(1f, 1f);
         Play.Click();
@@ -112,7 +112,7 @@ public class PlayerTests
     public void PulsesSlideTheMirrorToItsOtherEndAndPushTheCrate()
     {
         Play.Boot("Blueland");
-        Transform slide = GameObject.Find("Slide Mirror").transform;
+        Transform slide = GameObject.Find("SlideMirror").transform;
         Put("Player", -1f, -2f);
         Play.Frames(1);
         Play.MouseAt(-3f, 1f);

@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 #pragma warning disable SYSLIB0011
@@ -49,5 +51,90 @@ public class SaveTests
         Assert.Throws<SerializationException>(() => SaveManager.LoadSave());
         Write("PlayerPreferences.pref", new List<string> { "not prefs" });
         Assert.Null(PrefManager.LoadPrefs());
+    }
+
+    static SaveableObject Saved(string type)
+    {
+        return ((SaveState)SaveManager.LoadSave()).objects.Single(o => o.type == type);
+    }
+
+    [Fact]
+    public void TheEqualsKeySavesTheLevelAndEachSaveableObject()
+    {
+        Play.Boot("Blueland");
+        GameObject.Find("Player").transform.position = new Vector3(2f, -2f);
+        Play.Tap(KeyCode.Equals);
+        var save = (SaveState)SaveManager.LoadSave();
+        Assert.Equal(4, save.level);
+        Assert.Equal(new[] { "Mirror", "Player", "SlideMirror" }, save.objects.Select(o => o.type).OrderBy(t => t));
+        SaveableObject slide = Saved("SlideMirror");
+        Assert.Equal((-3f, 1f, -3f, 2.6f), (slide.slideFromX, slide.slideFromY, slide.slideToX, slide.slideToY));
+        Assert.Equal(2f, Saved("Player").x, 1);
+        Quaternion turn = GameObject.Find("Mirror").transform.rotation;
+        Assert.Equal((turn.z, turn.w), (Saved("Mirror").rotz, Saved("Mirror").rotw));
+    }
+
+    [Fact]
+    public void TheMinusKeyLoadsTheSavedLevelWithPrefabsWhereTheSaveSaysAndTheCameraFollowsTheNewPlayer()
+    {
+        Play.Boot("Blueland");
+        Play.Find<MirrorSpin>("Mirror").doSomething(Vector3.up);
+        Play.Until(() => GameObject.Find("Mirror").tag == "Reflect");
+        GameObject.Find("Player").transform.position = new Vector3(2f, -2f);
+        Play.Tap(KeyCode.Equals);
+        Play.Go("Hub");
+
+        Play.Tap(KeyCode.Minus);
+        Play.Until(() => SceneManager.GetActiveScene().name == "Blueland");
+        Play.Frames(100);
+        PlayerController player = Object.FindObjectsOfType<PlayerController>().Single();
+        Assert.Equal(2f, player.transform.position.x, 1);
+        Assert.Same(player.gameObject, Camera.main.GetComponent<CameraController>().player);
+        Assert.Equal(315f, Object.FindObjectsOfType<MirrorSpin>().Single().transform.rotation.eulerAngles.z, 1);
+        Assert.Single(Object.FindObjectsOfType<MirrorSlide>());
+        Play.Tap(KeyCode.Equals);
+        Assert.Equal(new[] { "Mirror", "Player", "SlideMirror" },
+            ((SaveState)SaveManager.LoadSave()).objects.Select(o => o.type).OrderBy(t => t));
+    }
+
+    [Fact]
+    public void WithNoSaveFileTheMinusKeyLeavesTheGameAsItWas()
+    {
+        Play.Boot("Blueland");
+        GameObject player = GameObject.Find("Player");
+        File.Delete(Path.Combine(Application.dataPath, "DETERMINATION.save"));
+        Play.Tap(KeyCode.Minus);
+        Play.Frames(100);
+        Assert.Equal("Blueland", SceneManager.GetActiveScene().name);
+        Assert.True(player != null);
+    }
+
+    [Fact]
+    public void NextLevelCountsUpClearsTheStoredObjectsAndSavesTheNewLevelOnceItIsIn()
+    {
+        Play.Boot("Hub");
+        GameObject.Find("Player").transform.position = new Vector3(5f, -2f);
+        Play.Tap(KeyCode.Equals);
+        Play.Tap(KeyCode.Alpha1);
+        var state = (SaveState)SaveManager.save;
+        Assert.Equal(4, state.level);
+        Assert.Empty(state.objects);
+        Play.Until(() => SceneManager.GetActiveScene().name == "Blueland");
+        Play.Frames(100);
+        Assert.Equal(4, ((SaveState)SaveManager.LoadSave()).level);
+        Assert.Equal(0f, Saved("Player").x, 1);
+    }
+
+    [Fact]
+    public void AVolumeChangedInTheMenuIsWrittenWhenTheStartDialogIsAnsweredAndKeptForTheNextStart()
+    {
+        Play.Boot("Menu");
+        Program.Command("set", "MusicVolume", "4");
+        Program.Command("press", "Play");
+        Play.Frames(5);
+        Program.Command("press", "Yes");
+        Assert.Equal(4, ((PlayerPrefs)PrefManager.LoadPrefs()).volume);
+        Play.Boot(null, Application.dataPath);
+        Assert.Equal(4, PrefManager.getPlayerPrefs().volume);
     }
 }
