@@ -13,6 +13,7 @@ public static partial class Scenes
         Block("Ground", 0f, -3f, 40f, 1f);
         Block("Wall", -8f, 0f, 1f, 10f);
         Puzzles();
+        Rooms();
     }
 
     public static GameObject Block(string name, float x, float y, float w, float h)
