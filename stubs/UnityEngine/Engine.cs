@@ -22,7 +22,7 @@ namespace UnityEngine
         internal static Scene activeScene;
         static double fixedTime;
 
-        public static long frameCount { get; private set; }
+        static long frameCount;
 
         // The build list: scene names in build order, each with the builder that makes its objects.
         public static void AddScene(string name, Action build) { buildList.Add((name, build)); }
@@ -113,7 +113,6 @@ namespace UnityEngine
                 loads.Remove(op);
                 LoadScene(op.sceneName);
                 op.progress = 1f;
-                op.isDone = true;
             }
             Screen.EndFrame();
             Input.EndFrame();
@@ -300,7 +299,7 @@ namespace UnityEngine
 
         internal static void StopCoroutines(MonoBehaviour owner)
         {
-            foreach (Coroutine co in coroutines) if (co.owner == (Object)owner || ReferenceEquals(co.owner, owner)) co.done = true;
+            foreach (Coroutine co in coroutines) if (ReferenceEquals(co.owner, owner)) co.done = true;
             coroutines.RemoveAll(co => co.done);
         }
 

@@ -126,7 +126,6 @@ namespace UnityEngine
         internal string sceneName;
         public float progress;
         public bool allowSceneActivation = true;
-        public bool isDone;
     }
 }
 

@@ -30,7 +30,6 @@ namespace UnityEngine
         internal Object ShallowCopy() { return (Object)MemberwiseClone(); }
 
         public static void Destroy(Object o) { Engine.QueueDestroy(o); }
-        public static void Destroy(Object o, float t) { Engine.QueueDestroy(o); }
         public static void DestroyImmediate(Object o) { Engine.DestroyNow(o); }
 
         public static void DontDestroyOnLoad(Object o)
@@ -198,8 +197,6 @@ namespace UnityEngine
         }
 
         public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int i) { return children[i]; }
 
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
@@ -295,7 +292,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float fixedDeltaTime { get { return 0.02f; } }
         public static float time { get { return (float)now; } }
-        public static float realtimeSinceStartup { get { return (float)realNow; } }
     }
 
     public enum ThreadPriority { Low, BelowNormal, Normal, High }
