@@ -77,6 +77,7 @@ public static partial class Scenes
         sb.idle = Art("shooter"); sb.shooty = Art("shooterFires");
         sb.deathParticles = Engine.Prefab("Splode");
         sb.deathParticles.AddComponent<SpriteRenderer>().sprite = Art("splode");
+        sb.deathParticles.AddComponent<DestroyAfterSeconds>().seconds = 1f;
         sb.projectile = Engine.Prefab("Shot");
         sb.projectile.layer = 16;
         sb.projectile.AddComponent<BoxCollider2D>().isTrigger = true;

@@ -106,8 +106,12 @@ public class LaserTests
         Play.MouseAt(-7f, 2f);
         Play.Until(() => shooter == null);
         Assert.True(shot == null);
-        Assert.Single(Object.FindObjectsOfType<GameObject>(), g => g.name == "Splode(Clone)");
+        GameObject splode = Object.FindObjectsOfType<GameObject>().Single(g => g.name == "Splode(Clone)");
         Assert.Equal(3, Pc.HP);
+        Play.Frames(49);
+        Assert.True(splode != null);
+        Play.Frames(2);
+        Assert.True(splode == null);
 
         Play.Boot("Blueland");
         ShooterBaddieProjectile dart = Play.Find<ShooterBaddieProjectile>("Dart");
