@@ -159,7 +159,7 @@ namespace UnityEngine
         }
 
         // Sends a message by name; an exception is logged and the frame goes on.
-        public static void Send(MonoBehaviour mb, string message, object arg = null)
+        internal static void Send(MonoBehaviour mb, string message, object arg = null)
         {
             MethodInfo m = FindMethod(mb.GetType(), message);
             if (m == null) return;
