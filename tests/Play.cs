@@ -35,7 +35,6 @@ public static class Play
         Engine.Step();
         if (SceneManager.GetActiveScene().name != scene)
         {
-            SaveManager.save = SaveManager.save ?? new SaveState();
             LoadManager.instance.changeScene(scene);
             Until(() => SceneManager.GetActiveScene().name == scene);
         }
