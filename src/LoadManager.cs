@@ -85,6 +85,8 @@ public class LoadManager : MonoBehaviour
         // final fade out.
         if (loading) { yield break; }
         loading = true;
+        // The old scene's Saveables go with it; the new scene's register in their own Start.
+        SaveManager.saveables.Clear();
 
         yield return StartCoroutine(overlay.fadeIn());
 

@@ -72,6 +72,11 @@ public class SaveTests
         Assert.Equal(2f, Saved("Player").x, 1);
         Quaternion turn = GameObject.Find("Mirror").transform.rotation;
         Assert.Equal((turn.z, turn.w), (Saved("Mirror").rotz, Saved("Mirror").rotw));
+
+        // A scene change that is not a level change leaves no destroyed Saveable to save.
+        Play.Go("Hub");
+        Play.Tap(KeyCode.Equals);
+        Assert.Equal(3, ((SaveState)SaveManager.LoadSave()).level);
     }
 
     [Fact]
