@@ -299,8 +299,12 @@ public class PlayerController : MonoBehaviour {
 			AudioManager.instance.playSound (11,2);
 			immunity = 100;
 			HP -= amount;
-			if (HP <= 0)
+			if (HP <= 0) {
+				// HP stops at 0, the empty crystal, and the death pause counts from 0 again.
+				HP = 0;
 				dead = true;
+				deathTimer = 0;
+			}
 		}
 	}
 

@@ -75,6 +75,14 @@ public class PlayerTests
         Put("Shooter", pc.transform.position.x + 0.8f, -2f);
         Play.Until(() => pc.HP < 2);
         Assert.Equal(1, pc.HP);
+
+        // A second death, at 1 HP: HP stops at 0 and the death pause is as long again.
+        GameObject.Find("Shooter").SetActive(false);
+        Play.Until(() => pc.immunity == 0);
+        Put("Player", -4.5f, -1.9f);
+        Play.Until(() => pc.dead);
+        Play.Frames(50);
+        Assert.Equal((true, 0, "life0"), (pc.dead, pc.HP, life.sprite.name));
     }
 
     [Fact]
