@@ -91,7 +91,7 @@ public class MirrorSlide : PulseEffect {
                     targetPosition = position0;
                 }
             }
-            else 
+            else if (position0.x < position1.x)
             {
                 if (direction.x < -0.3f)
                 {
@@ -105,7 +105,7 @@ public class MirrorSlide : PulseEffect {
                     targetPosition = position0;
                 }
             }
-            else 
+            else if (position0.y < position1.y)
             {
                 if (direction.y < -0.3f)
                 {

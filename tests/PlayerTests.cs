@@ -127,6 +127,13 @@ public class PlayerTests
         Play.Click();
         Play.Frames(55);
         Near(new Vector3(-3f, 2.6f), slide.position);
+        // A pulse up and to the left at the raised mirror leaves it up.
+        Play.Until(() => Pc.canPulse == 0);
+        Put("Player", -1.5f, 0f);
+        Play.MouseAt(-3f, 2.6f);
+        Play.Click();
+        Play.Frames(55);
+        Near(new Vector3(-3f, 2.6f), slide.position);
 
         Put("Player", 2.2f, -2f);
         Play.MouseAt(3f, -2f);
