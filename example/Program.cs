@@ -50,7 +50,11 @@ public static class Program
             case "submit":
                 Send<ISubmitHandler>(EventSystem.current.currentSelectedGameObject, h => h.OnSubmit(new BaseEventData(EventSystem.current)));
                 break;
-            case "go": LoadManager.instance.changeScene(w[1]); break;
+            case "go":
+                // The game's first frame runs first: LoadManager's Start finds the overlay there.
+                if (Time.time == 0) Engine.Step();
+                LoadManager.instance.changeScene(w[1]);
+                break;
             case "set": Set(Find(w[1]).GetComponent<Selectable>(), float.Parse(w[2])); break;
             default: Console.WriteLine("? " + string.Join(" ", w)); break;
         }
