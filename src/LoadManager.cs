@@ -192,6 +192,7 @@ public class LoadManager : MonoBehaviour
     public IEnumerator victory() {
         if (loading) { yield break; }
         loading = true;
+        SaveManager.saveables.Clear();
 
         yield return StartCoroutine(overlay.whiteIn());
 

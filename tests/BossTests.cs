@@ -193,5 +193,9 @@ public class BossTests
         Play.Frames(1);
         Assert.Equal(new Color(0f, 0f, 0f, 0.01f), fade.color);
         Assert.Equal("Victory", Play.Find<Text>("VictoryScreen").text);
+
+        // The boss level's Saveables went with it.
+        Play.Tap(KeyCode.Equals);
+        Assert.Empty(((SaveState)SaveManager.LoadSave()).objects);
     }
 }
