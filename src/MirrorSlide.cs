@@ -9,8 +9,10 @@ public class MirrorSlide : PulseEffect {
 	public float transitionSpeed = 0.1f;
     private LineRenderer lr;
 	void Start () {
-        transform.position = position0;
-        targetPosition = position0;
+        // A mirror that a load put at its second end stays there; any other starts at the first.
+        if (transform.position != position1)
+            transform.position = position0;
+        targetPosition = transform.position;
         lr = GetComponent<LineRenderer>();
         lr.numPositions = 2;
         lr.SetPosition(0, position0);

@@ -84,6 +84,8 @@ public class SaveTests
     {
         Play.Boot("Blueland");
         Play.Find<MirrorSpin>("Mirror").doSomething(Vector3.up);
+        Play.Find<MirrorSlide>("SlideMirror").doSomething(Vector3.up);
+        Play.Frames(55);
         Play.Until(() => GameObject.Find("Mirror").tag == "Reflect");
         GameObject.Find("Player").transform.position = new Vector3(2f, -2f);
         Play.Tap(KeyCode.Equals);
@@ -96,7 +98,7 @@ public class SaveTests
         Assert.Equal(2f, player.transform.position.x, 1);
         Assert.Same(player.gameObject, Camera.main.GetComponent<CameraController>().player);
         Assert.Equal(315f, Object.FindObjectsOfType<MirrorSpin>().Single().transform.rotation.eulerAngles.z, 1);
-        Assert.Single(Object.FindObjectsOfType<MirrorSlide>());
+        Assert.Equal(2.6f, Object.FindObjectsOfType<MirrorSlide>().Single().transform.position.y, 3);
         Play.Tap(KeyCode.Equals);
         Assert.Equal(new[] { "Mirror", "Player", "SlideMirror" },
             ((SaveState)SaveManager.LoadSave()).objects.Select(o => o.type).OrderBy(t => t));
