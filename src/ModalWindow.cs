@@ -88,7 +88,7 @@ public class ModalWindow : MonoBehaviour
             if (EventSystem.current.currentSelectedGameObject == null) {
                 if (Input.GetKeyDown(KeyCode.UpArrow) || Input.GetKeyDown(KeyCode.RightArrow) || Input.GetKeyDown(KeyCode.Space) || Input.GetKeyDown(KeyCode.LeftArrow) || Input.GetKeyDown(KeyCode.DownArrow)) {
                     eventSystem.SetSelectedGameObject(null);
-                    eventSystem.SetSelectedGameObject(ok.gameObject, new BaseEventData(eventSystem));
+                    eventSystem.SetSelectedGameObject(okButt.gameObject, new BaseEventData(eventSystem));
                 }
             }
         }

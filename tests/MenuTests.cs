@@ -69,6 +69,9 @@ public class MenuTests
         float time = Time.time;
         Play.Frames(10);
         Assert.Equal(time, Time.time);
+        Do("select");
+        Play.Tap(KeyCode.UpArrow);
+        Assert.Same(GameObject.Find("OK"), EventSystem.current.currentSelectedGameObject);
         Do("press", "OK");
         Play.Frames(2);
         Assert.Null(GameObject.Find("ModalWindow(Clone)"));
