@@ -33,7 +33,7 @@ public class PrefManager : MonoBehaviour {
         {
             if (PrefsExist())
             {
-                pref = LoadPrefs();
+                pref = LoadPrefs() ?? new PlayerPrefs();
             }
             else
             {

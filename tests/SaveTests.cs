@@ -51,6 +51,9 @@ public class SaveTests
         Assert.Throws<SerializationException>(() => SaveManager.LoadSave());
         Write("PlayerPreferences.pref", new List<string> { "not prefs" });
         Assert.Null(PrefManager.LoadPrefs());
+        File.Delete(Path.Combine(Application.dataPath, "DETERMINATION.save"));
+        Play.Boot(null, Application.dataPath);
+        Assert.Equal(10, PrefManager.getPlayerPrefs().volume);
     }
 
     static SaveableObject Saved(string type)
