@@ -68,7 +68,7 @@ public class ShooterBaddie : MonoBehaviour {
 		}
 
 		// Faces the player; backWardsFlip inverts which side counts as flipped.
-		if (canFlip) {
+		if (canFlip && player != null) {
 			if (player.transform.position.x < transform.position.x) {
 				spr.flipX = false||backWardsFlip;
 			} else {
