@@ -106,8 +106,8 @@ public class Boss : MonoBehaviour
     }
 
     /// <summary>
-    /// runRoutine guards against overlapping hits and also ends the Fight loop until this hit
-    /// finishes, when Fight is started again.
+    /// runRoutine guards against overlapping hits. The running Fight loop is stopped, and Fight is
+    /// started again when this hit finishes.
     /// </summary>
     IEnumerator hit()
     {
@@ -116,6 +116,7 @@ public class Boss : MonoBehaviour
 
             spr.sprite = RoyHit;
             runRoutine = false;
+            StopCoroutine("Fight");
             phase++;
 
             // After the third hit (phase 3) the sprite fades over about twenty 0.05 s steps before

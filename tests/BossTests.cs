@@ -175,6 +175,25 @@ public class BossTests
         Play.Until(() => SceneManager.GetActiveScene().name == "Victory", 100);
     }
 
+    // The hit lands while the boss attacks; after it one fight goes on, so its round still ends
+    // with the bomb and a still pause.
+    [Fact]
+    public void AHitDuringTheAttacksLeavesOneFightWhoseRoundEndsInAStillPause()
+    {
+        Play.Boot("BossLevel");
+        Random.InitState(1);
+        Boss boss = Play.Find<Boss>("Boss");
+        Play.Until(() => boss.GetComponent<SpriteRenderer>().sprite.name == "RoyCharge", 400);
+        Player().immunity = 100000;
+        boss.smack();
+        Play.Until(() => All<BossProjectile>().Any(p => p.reflectable), 3000);
+        for (int i = 0; i < 380; i++, Engine.Step())
+        {
+            Assert.Equal(boss.positionPoints[4], boss.transform.position);
+            Assert.Empty(All<BossLaser>());
+        }
+    }
+
     [Fact]
     public void TheIKeyEndsTheFightAtOnceAndTheVictoryFadesInThroughWhite()
     {

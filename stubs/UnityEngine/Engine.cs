@@ -297,9 +297,9 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner)
+        internal static void StopCoroutines(MonoBehaviour owner, string name = null)
         {
-            foreach (Coroutine co in coroutines) if (ReferenceEquals(co.owner, owner)) co.done = true;
+            foreach (Coroutine co in coroutines) if (ReferenceEquals(co.owner, owner) && (name == null || co.name == name)) co.done = true;
             coroutines.RemoveAll(co => co.done);
         }
 

@@ -246,8 +246,13 @@ namespace UnityEngine
         {
             MethodInfo m = Engine.FindMethod(GetType(), methodName);
             object[] args = m.GetParameters().Length == 1 ? new[] { value } : null;
-            return StartCoroutine((IEnumerator)m.Invoke(this, args));
+            Coroutine co = StartCoroutine((IEnumerator)m.Invoke(this, args));
+            co.name = methodName;
+            return co;
         }
+
+        // Stops the ones started by that name; those that they started go on.
+        public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
 
         public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 
@@ -258,6 +263,7 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
+        internal string name;
         internal object waitFor;
         internal double resumeAt;
         internal long yieldedFrame;
