@@ -74,6 +74,7 @@ public class CameraController : MonoBehaviour {
         player = GameObject.Find("Player");
         canReset = true;
         lastCheckpoint = player.transform.position;
+        curCheckPoint = player.transform.position;
 	}
 	
 	void FixedUpdate () {

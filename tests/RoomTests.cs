@@ -60,6 +60,7 @@ public class RoomTests
         Play.Until(() => fade.GetAlpha() >= 250f);
         Play.Until(() => fade.GetAlpha() <= 5f);
         Assert.Equal(16f, At("Box").position.x, 2);
+        Near(new Vector3(0f, -2f), At("Player").position);
 
         Put("Player", 10f, -2f);
         Play.Frames(1);
