@@ -48,17 +48,17 @@ public class PrefManager : MonoBehaviour {
     {
         BinaryFormatter bFormatter = new BinaryFormatter();
         // FileMode.Create truncates any existing file before serializing.
-        using (FileStream fileStream = new FileStream(PrefsPath(name), FileMode.Create))
+        try
         {
-            try
+            using (FileStream fileStream = new FileStream(PrefsPath(name), FileMode.Create))
             {
                 bFormatter.Serialize(fileStream, pref);
             }
-            catch (Exception)
-            {
-                Debug.LogError("Saving Prefs failed");
-                return false;
-            }
+        }
+        catch (Exception)
+        {
+            Debug.LogError("Saving Prefs failed");
+            return false;
         }
         return true;
     }

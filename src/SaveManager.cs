@@ -97,8 +97,7 @@ public class SaveManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Throws if save is null or not a SaveState. Write errors propagate, so true only means no
-    /// exception.
+    /// Throws if save is null or not a SaveState. A write error is logged and gives false.
     /// </summary>
     public static bool SaveGame(string name = "DETERMINATION")
     {
@@ -115,9 +114,17 @@ public class SaveManager : MonoBehaviour {
         state.level = LoadManager.getCurrentSceneIndex();
 
         BinaryFormatter bFormatter = new BinaryFormatter();
-        using (FileStream file = new FileStream(SavePath(name), FileMode.Create))
+        try
         {
-            bFormatter.Serialize(file, save);
+            using (FileStream file = new FileStream(SavePath(name), FileMode.Create))
+            {
+                bFormatter.Serialize(file, save);
+            }
+        }
+        catch (Exception)
+        {
+            Debug.LogError("Saving game failed");
+            return false;
         }
 
         return true;

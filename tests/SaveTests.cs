@@ -133,6 +133,14 @@ public class SaveTests
         Play.Frames(100);
         Assert.Equal(4, ((SaveState)SaveManager.LoadSave()).level);
         Assert.Equal(0f, Saved("Player").x, 1);
+
+        // A save that can't be written (a folder holds its name) doesn't hold the next level back.
+        string file = Path.Combine(Application.dataPath, "DETERMINATION.save");
+        File.Delete(file);
+        Directory.CreateDirectory(file);
+        Play.Tap(KeyCode.Alpha2);
+        Play.Until(() => SceneManager.GetActiveScene().name == "Greenland");
+        Play.Until(() => OverlayManager.instance.fade.canvasRenderer.GetAlpha() <= 5f);
     }
 
     [Fact]
@@ -146,5 +154,15 @@ public class SaveTests
         Assert.Equal(4, ((PlayerPrefs)PrefManager.LoadPrefs()).volume);
         Play.Boot(null, Application.dataPath);
         Assert.Equal(4, PrefManager.getPlayerPrefs().volume);
+
+        // Preferences that can't be written (here a folder holds their name) don't stop the answer.
+        Play.Boot("Menu");
+        string prefs = Path.Combine(Application.dataPath, "PlayerPreferences.pref");
+        File.Delete(prefs);
+        Directory.CreateDirectory(prefs);
+        Program.Command("press", "Play");
+        Play.Frames(5);
+        Program.Command("press", "Yes");
+        Play.Until(() => SceneManager.GetActiveScene().name == "Hub");
     }
 }
