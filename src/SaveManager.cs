@@ -64,8 +64,12 @@ public class SaveManager : MonoBehaviour {
         }
     }
 
-    void FixedUpdate()
+    void Update()
     {
+        // Keys are read once a frame, and not while time is frozen (the pause screen, a dialog).
+        if (Time.timeScale == 0)
+            return;
+
         if (Input.GetKeyDown(KeyCode.Equals))
         {
             Debug.Log("Saving game...");
