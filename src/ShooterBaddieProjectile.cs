@@ -34,7 +34,7 @@ public class ShooterBaddieProjectile : MonoBehaviour {
 	public void reflect() {
 		Vector3 mposition = Input.mousePosition;
 		Vector3 wposition = Camera.main.ScreenToWorldPoint(mposition);
-		Vector3 vec = wposition - transform.position;
+		Vector2 vec = (Vector2)wposition - (Vector2)transform.position;
 		// Redirects toward the mouse at unchanged speed.
 		vec /= vec.magnitude; //normalize vector
 		dir = vec;

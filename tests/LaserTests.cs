@@ -123,6 +123,8 @@ public class LaserTests
         Put("Player", -1.5f, -2f);
         Play.Frames(1);
         Play.MouseAt(-7f, 2f);
+        Play.Until(() => dart.dir.y > 0f);
+        Assert.Equal(1f, dart.dir.magnitude, 3);
         Play.Until(() => dart == null);
         Assert.Null(GameObject.Find("Shooter"));
     }

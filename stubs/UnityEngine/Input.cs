@@ -105,7 +105,8 @@ namespace UnityEngine
         public Vector3 ViewportToWorldPoint(Vector3 v)
         {
             Vector3 p = transform.position;
-            return new Vector3(p.x + (v.x - 0.5f) * 2f * orthographicSize * aspect, p.y + (v.y - 0.5f) * 2f * orthographicSize, v.z);
+            // v.z is the distance in front of the camera.
+            return new Vector3(p.x + (v.x - 0.5f) * 2f * orthographicSize * aspect, p.y + (v.y - 0.5f) * 2f * orthographicSize, p.z + v.z);
         }
 
         public Vector3 ScreenToWorldPoint(Vector3 s)
