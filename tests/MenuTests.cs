@@ -150,17 +150,15 @@ public class MenuTests
         Assert.Equal(0.4f, Play.Find<AudioSource>("MusicPlayer").volume);
     }
 
-    [Theory]
-    [InlineData(3, "0 0.05 1 0.9")]
-    [InlineData(4, "0.125 0 0.75 1")]
-    public void TheCameraLetterboxesOrPillarboxesTo16By9(int mode, string rect)
+    [Fact]
+    public void AMenuStartAtAnotherShapeSetsTheScreenTo16By9AndShowsTheWholeView()
     {
         Play.Boot("Menu");
-        Do("set", "Resolution", mode.ToString());
+        Do("set", "Resolution", "3");
         SceneManager.LoadScene("Menu");
         Play.Frames(2);
         Rect view = Camera.main.rect;
-        Assert.Equal(rect, $"{view.x:0.###} {view.y:0.###} {view.width:0.###} {view.height:0.###}");
+        Assert.Equal("0 0 1 1", $"{view.x:0.###} {view.y:0.###} {view.width:0.###} {view.height:0.###}");
         Assert.Equal((1920, 1080), (Screen.width, Screen.height));
     }
 
