@@ -225,9 +225,7 @@ public class PlayerController : MonoBehaviour {
 					hitObject = hit.collider.gameObject;
 					PulseEffect pe = hitObject.GetComponent<PulseEffect> ();
 					if (pe != null) {
-						// Passes the last upward-side direction even when the hit came from the
-						// other side.
-						pe.doSomething (vec2);
+						pe.doSomething (rvec2);
 						spunThisTurn = true;
 						i = 50;
 					}

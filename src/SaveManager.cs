@@ -168,8 +168,6 @@ public class SaveManager : MonoBehaviour {
         {
             loading = true;
 
-            saveables.Clear();
-
             SaveFile state = LoadSave(name);
 
             // On a failed load the current save stays in place.
@@ -178,6 +176,8 @@ public class SaveManager : MonoBehaviour {
                 loading = false;
                 return false;
             }
+
+            saveables.Clear();
 
             save = state;
 

@@ -19,7 +19,7 @@ public class ShooterBaddieProjectile : MonoBehaviour {
 
 	void FixedUpdate () {
 		transform.Translate (dir * speed * Time.fixedDeltaTime);
-		if (hasReflected && Vector2.Distance (transform.position, creator.transform.position) < 0.75f) {
+		if (hasReflected && creator != null && Vector2.Distance (transform.position, creator.transform.position) < 0.75f) {
 			Destroy (creator);
 			Destroy (gameObject);
 		}
