@@ -22,7 +22,7 @@ public class PlayerController : MonoBehaviour {
 
 	public float spinRange;
 
-	int layermask= -90881;
+	int layermask= ~(1 << 8 | 1 << 9 | 1 << 13 | 1 << 14 | 1 << 16);
 
 	public float charWidth=0.35f;
 
@@ -199,7 +199,7 @@ public class PlayerController : MonoBehaviour {
 			bool spunThisTurn = false;
 			GameObject hitObject;
 			RaycastHit2D hit;
-			int spinMask = -13569;
+			int spinMask = ~(1 << 8 | 1 << 10 | 1 << 12 | 1 << 13);
 			vec2 = wPosition - transform.position;
 			Vector2 rvec2;
 			float startDeg = Mathf.Atan2(wPosition.y - transform.position.y, wPosition.x - transform.position.x);//in radians

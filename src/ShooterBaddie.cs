@@ -21,7 +21,7 @@ public class ShooterBaddie : MonoBehaviour {
 
 	SpriteRenderer spr;
 
-	int layermask = -28417;
+	int layermask = ~(1 << 8 | 1 << 9 | 1 << 10 | 1 << 11 | 1 << 13 | 1 << 14);
 
 	void Start() {
 		player = GameObject.Find ("Player");

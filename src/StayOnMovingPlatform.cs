@@ -9,7 +9,7 @@ public class StayOnMovingPlatform : MonoBehaviour {
 	public float charWidth;
 	public float distToGround;
 
-	int layermask = -8961;
+	int layermask = ~(1 << 8 | 1 << 9 | 1 << 13);
 
 	void FixedUpdate() {
 		RaycastHit2D hit = Physics2D.Raycast (new Vector2 (transform.position.x - charWidth / 2f, transform.position.y - distToGround), Vector2.right, charWidth, layermask);
