@@ -372,10 +372,10 @@ public class Boss : MonoBehaviour
     {
         StartCoroutine(charging());
         player.tag = "Untagged";
-        BossLaser temp = Instantiate(laser, transform.position, transform.rotation).GetComponent<BossLaser>();
+        BossLaser temp = Instantiate(laser, transform.position, transform.rotation);
         temp.location = new Vector3(10.0f, 4.0f);
         temp.angle = 205f;
-        temp = Instantiate(laser, transform.position, transform.rotation).GetComponent<BossLaser>();
+        temp = Instantiate(laser, transform.position, transform.rotation);
         temp.location = new Vector3(-10.0f, 4.0f);
         temp.angle = 335f;
         yield return new WaitForSeconds(1.5f);
@@ -389,7 +389,7 @@ public class Boss : MonoBehaviour
     {
         StartCoroutine(charging());
         player.tag = "Untagged";
-        BossLaser temp = Instantiate(laser, transform.position, transform.rotation).GetComponent<BossLaser>();
+        BossLaser temp = Instantiate(laser, transform.position, transform.rotation);
         temp.location = getSpawnLocation(2);
         temp.aimAtPlayer = true;
         temp.aimDelay = 0.5f;

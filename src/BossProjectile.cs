@@ -108,8 +108,8 @@ public class BossProjectile : MonoBehaviour
             stopAttack = true;
             reflected = true;
 
-            Vector2 mousePos2D = (Vector2)Input.mousePosition;
-            Vector2 mouse = (Vector2)Camera.main.ScreenToWorldPoint(mousePos2D);
+            Vector2 mousePos2D = Input.mousePosition;
+            Vector2 mouse = Camera.main.ScreenToWorldPoint(mousePos2D);
             Vector2 dir = mouse - (Vector2)transform.position;
 
             stopAttack = false;

@@ -14,7 +14,7 @@ public class ModalWindowManager : MonoBehaviour
         Debug.Log("CreateWindowCalled");
         // A "Canvas" object must exist. The fields set here are in place before the new window's
         // Start runs.
-        ModalWindow temp = Instantiate(window) as ModalWindow;
+        ModalWindow temp = Instantiate(window);
         temp.transform.SetParent(GameObject.Find("Canvas").transform, false);
         // When ok is false, buttonType keeps the prefab's value.
         if (ok) {
@@ -27,7 +27,7 @@ public class ModalWindowManager : MonoBehaviour
 
     public void CreateMultWindow(string[] txts) {
         Debug.Log("CreateMultWindowCalled");
-        ModalWindow temp = Instantiate(window) as ModalWindow;
+        ModalWindow temp = Instantiate(window);
         temp.transform.SetParent(GameObject.Find("Canvas").transform, false);
         temp.buttonType = 2; // 2 -> multiple windows window
         temp.texts = txts;

@@ -86,20 +86,20 @@ public class PlayerController : MonoBehaviour {
 				if (Mathf.Abs (rb.velocity.x) < 0.2f) {
 					rb.velocity = new Vector2 (0, rb.velocity.y);
 				}
-				if (rb.velocity.x >= -1f * maxLateralSpeed && Input.GetKey ((KeyCode.A)) && !leftWall()) { //left
+				if (rb.velocity.x >= -1f * maxLateralSpeed && Input.GetKey (KeyCode.A) && !leftWall()) { //left
 					rb.AddForce (Vector2.left * moveForce);
 					if (grounded == true) {
 						state = 1;
 					}
 				}
-				if (rb.velocity.x <= maxLateralSpeed && Input.GetKey ((KeyCode.D)) && !rightWall()) { //right
+				if (rb.velocity.x <= maxLateralSpeed && Input.GetKey (KeyCode.D) && !rightWall()) { //right
 					rb.AddForce (Vector2.right * moveForce);
 					if (grounded == true) {
 						state = 1;
 					}
 				}
 
-				if (!Input.GetKey ((KeyCode.A)) && !Input.GetKey ((KeyCode.D)) && grounded) {
+				if (!Input.GetKey (KeyCode.A) && !Input.GetKey (KeyCode.D) && grounded) {
 					if (rb.velocity.x > 0 ) {
 						rb.AddForce (Vector2.left * decel);
 					} else if (rb.velocity.x < 0) {
@@ -110,7 +110,7 @@ public class PlayerController : MonoBehaviour {
 
 
 				if (grounded == true) {
-					if (rb.velocity.y <= 1 && Input.GetKey ((KeyCode.W))) {//jump
+					if (rb.velocity.y <= 1 && Input.GetKey (KeyCode.W)) {//jump
 						rb.velocity = new Vector2 (rb.velocity.x, jumpSpeed);
 						state = 2;
 					}
@@ -169,7 +169,7 @@ public class PlayerController : MonoBehaviour {
 			Vector3 wPosition = Camera.main.ScreenToWorldPoint(mPosition);
 
 			GameObject go;
-			go = (GameObject)Instantiate (pulseFX);
+			go = Instantiate (pulseFX);
 			// Adds 90 degrees to the aim angle, turning the effect to face the mouse.
 			go.transform.rotation = Quaternion.Euler (new Vector3 (0, 0, ((Mathf.Atan2 (wPosition.y - transform.position.y, wPosition.x - transform.position.x) * 180f / Mathf.PI) + 90)));
 			Vector2 vec2;

@@ -45,7 +45,7 @@ public class ShooterBaddie : MonoBehaviour {
 			RaycastHit2D hit = Physics2D.Raycast (transform.position, (-1.0f * transform.position) + player.transform.position, Vector2.Distance(player.transform.position, transform.position), layermask);
 			if (!hit && Vector2.Distance(player.transform.position, transform.position) < shootDist) {
 
-				GameObject go = (GameObject)Instantiate (projectile);
+				GameObject go = Instantiate (projectile);
 				int m = 1;
 				if (backWardsFlip)
 					m = -1;
