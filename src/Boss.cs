@@ -499,7 +499,7 @@ public class Boss : MonoBehaviour
                 // With distFactor at 0 the speed is always reset to 500, so the step is 0.5 per
                 // tick. This also keeps later dashes from being skipped.
                 mvmntSpd = 500.0f + (max - Mathf.Abs(max / 2.0f - cur)) * distFactor;
-                GameObject temp = Instantiate(shadow, transform.position, transform.rotation);
+                Instantiate(shadow, transform.position, transform.rotation);
                 yield return new WaitForSeconds(0.01f);
             }
         }

@@ -31,7 +31,6 @@ public class ShooterBaddie : MonoBehaviour {
 
 	void FixedUpdate() {
 
-		bool z = true;
 		if (cooldown > 0) {
 			cooldown--;
 			// The shooting sprite stays for the first half of the cooldown.
@@ -70,9 +69,9 @@ public class ShooterBaddie : MonoBehaviour {
 		// Faces the player; backWardsFlip inverts which side counts as flipped.
 		if (canFlip && player != null) {
 			if (player.transform.position.x < transform.position.x) {
-				spr.flipX = false||backWardsFlip;
+				spr.flipX = backWardsFlip;
 			} else {
-				spr.flipX = z^backWardsFlip;
+				spr.flipX = !backWardsFlip;
 			}
 		}
 	}
