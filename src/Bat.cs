@@ -65,10 +65,10 @@ public class Bat : MonoBehaviour {
             }
             else
             {
-                RaycastHit2D bleh = Physics2D.Raycast(transform.position, -1 * (Vector2)transform.position + (Vector2)player.transform.position, Vector2.Distance(player.transform.position, transform.position), layermask);
+                RaycastHit2D hit = Physics2D.Raycast(transform.position, -1 * (Vector2)transform.position + (Vector2)player.transform.position, Vector2.Distance(player.transform.position, transform.position), layermask);
                 // Chases only while the player has no immunity, is in range, and nothing on an
                 // unmasked layer lies between them.
-                if (player.GetComponent<PlayerController>().immunity == 0 && ((Vector2.Distance(transform.position, player.transform.position) < chaseDistance) || (Vector2.Distance(transform.position, player.transform.position) < realChaseDist && chasing)) && bleh.collider == null)
+                if (player.GetComponent<PlayerController>().immunity == 0 && ((Vector2.Distance(transform.position, player.transform.position) < chaseDistance) || (Vector2.Distance(transform.position, player.transform.position) < realChaseDist && chasing)) && hit.collider == null)
                 {
                     Vector2 difference = transform.position - player.transform.position;
                     // Normalised direction from bat to player, so chase speed does not depend on

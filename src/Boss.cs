@@ -218,12 +218,12 @@ public class Boss : MonoBehaviour
     /// </summary>
     IEnumerator Ring()
     {
-        Queue<BossProjectile> stuff = new Queue<BossProjectile>();
+        Queue<BossProjectile> projectiles = new Queue<BossProjectile>();
         for (int i = 0; i < 8; i++)
         {
             BossProjectile temp = Instantiate(projectile, getSpawnLocation(i), transform.rotation).GetComponent<BossProjectile>();
             temp.wait = true;
-            stuff.Enqueue(temp);
+            projectiles.Enqueue(temp);
 
             yield return new WaitForSeconds(temp.growthTime);
         }
@@ -235,7 +235,7 @@ public class Boss : MonoBehaviour
 
         for (int a = 0; a < 8; a++)
         {
-            BossProjectile b = stuff.Dequeue();
+            BossProjectile b = projectiles.Dequeue();
             StartCoroutine(b.Attack(location));
         }
 
@@ -245,12 +245,12 @@ public class Boss : MonoBehaviour
     {
         StartCoroutine(charging());
 
-        Queue<BossProjectile> stuff = new Queue<BossProjectile>();
+        Queue<BossProjectile> projectiles = new Queue<BossProjectile>();
         for (int i = 0; i < 8; i++)
         {
             BossProjectile temp = Instantiate(projectile, getSpawnLocation(i), transform.rotation).GetComponent<BossProjectile>();
             temp.wait = true;
-            stuff.Enqueue(temp);
+            projectiles.Enqueue(temp);
             yield return new WaitForSeconds(ringRapidfireDelay);
         }
 
@@ -261,7 +261,7 @@ public class Boss : MonoBehaviour
         StartCoroutine(fire());
         for (int i = 0; i < 8; i++)
         {
-            BossProjectile temp = stuff.Dequeue();
+            BossProjectile temp = projectiles.Dequeue();
             yield return new WaitForSeconds(ringRapidfireDelay);
             StartCoroutine(temp.Attack(location));
         }

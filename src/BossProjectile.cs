@@ -45,10 +45,10 @@ public class BossProjectile : MonoBehaviour
     {
         float grow = 0f;
         transform.localScale = new Vector3(0f, 0f);
-        Vector3 uh = transform.localScale;
+        Vector3 startScale = transform.localScale;
         while (transform.localScale.x < size)
         {
-            transform.localScale = Vector3.Lerp(uh, new Vector3(size, size), grow);
+            transform.localScale = Vector3.Lerp(startScale, new Vector3(size, size), grow);
             // The scale goes from 0 to size over growthTime when each step is 0.02 s, but the wait
             // is 0.01 s, so it takes about half that time.
             grow += 1f / growthTime * 0.02f;

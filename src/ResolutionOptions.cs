@@ -20,17 +20,17 @@ public class ResolutionOptions : MonoBehaviour, ISelectHandler, IDeselectHandler
         resolution = GameObject.Find("Resolution").GetComponent<Dropdown>();
         title = resolution.gameObject.GetComponentInChildren<Text>();
 
-        List<string> tempGet = new List<string>();
+        List<string> options = new List<string>();
         resolutions = Screen.resolutions;
 
         foreach(Resolution r in resolutions)
         {
-            tempGet.Add(r.width + "x" + r.height);
+            options.Add(r.width + "x" + r.height);
         }
 
         resolution.ClearOptions();
         // Options are added in array order, so dropdown index i is resolutions[i].
-        resolution.AddOptions(tempGet);
+        resolution.AddOptions(options);
 
         // There is no break, so if several entries match the current size, the last one is chosen.
         for (int i = 0; i < resolutions.Length; i++)
